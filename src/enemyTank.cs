@@ -93,8 +93,6 @@ public class enemyTank : MonoBehaviour//敌人，添加对象为genericGameObjec
                 rotateSpeed = Random.Range(-45.0f,-25.0f);
 		    if(directionRandom == 2)
                 rotateSpeed = Random.Range(45.0f,25.0f);
-		    // tankTurn rotates by Time.deltaTime alone, so the rotateSpeed chosen here does not
-		    // affect the turn.
 		    tankTurn();
 		}
 		
@@ -162,7 +160,7 @@ public class enemyTank : MonoBehaviour//敌人，添加对象为genericGameObjec
 	        canChangeState = !canChangeState;
 	     else
 	     {
-	         transform.Rotate(0,Time.deltaTime,0);
+	         transform.Rotate(0,rotateSpeed * Time.deltaTime,0);
 	         transform.Translate(3*transform.forward*Time.deltaTime,Space.World);
 	     }
 	}

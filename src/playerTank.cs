@@ -390,6 +390,35 @@ public class playerTank : MonoBehaviour//玩家，添加对象genericGameObject1
 	}
 		
 	
+	void Update()
+	{
+		touchControll();
+		
+		if(fireBullet && Time.time > fireTime + fireRate)//连发子弹
+		{
+			fireTime = Time.time;
+			fireCishu++;
+			firePovit.animation.Stop();
+			firePovit.animation.Play();
+			firePovit2.animation.Stop();
+			firePovit2.animation.Play();
+			AudioSource.PlayClipAtPoint (soundFire, transform.position,1);
+			// The bullet spawns 3 units ahead of the turret and faces the way the turret faces.
+			Instantiate(bullet , tankUp.transform.position + tankUp.transform.TransformDirection(new Vector3(0,0,3)),tankUp.transform.rotation);
+			if(fireCishu >= fireCishuLimit)//一轮结束
+			{
+				fireBullet = false;
+				fireCishu = 0;
+			}
+		}
+		
+		if(fireLaser)//激光次数减一
+		{
+			PlayerPrefs.SetInt ("laser",PlayerPrefs.GetInt("laser") - 1);
+			fireLaser = false;
+		}
+	}
+	
 	void LateUpdate()
 	{
 		// Runs after movement so the turret follows the body with an offset of 0.5.
