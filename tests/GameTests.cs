@@ -29,7 +29,12 @@ public class GameTests
 	}
 
 	static void Burst() => Play("1 600,240,began", "1 600,240,ended");//tap the right pad
-	static void Win() => Play("1 space", "1 600,240,began", "1 600,240,ended", "30");//one enemy left, shot ahead
+	static void Win()//one enemy left, shot ahead
+	{
+		Play("1 space");
+		Burst();
+		Play("30");
+	}
 	static T[] All<T>() => UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 	static GameObject Shoot(GameObject bullet, Vector3 at, Vector3 toward) => (GameObject)UnityEngine.Object.Instantiate(bullet, at, Quaternion.LookRotation(toward));
 	static float Gap(float a, float b) => (a - b + 540) % 360 - 180;//signed angle from b to a
