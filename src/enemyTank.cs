@@ -87,8 +87,9 @@ public class enemyTank : MonoBehaviour//敌人，添加对象为genericGameObjec
 		
 		if(tankState == 3)
 		{
-		    // Gives 1 or 2, which chooses a negative or positive speed band.
-		    int directionRandom = Random.Range(1,3);
+		    // Gives 1 or 2, which chooses a negative or positive speed band; drawn in the frame the
+		    // turn is picked, so the whole turn keeps one speed and direction.
+		    int directionRandom = startChangeTime == Time.time ? Random.Range(1,3) : 0;
 		    if(directionRandom == 1)
                 rotateSpeed = Random.Range(-45.0f,-25.0f);
 		    if(directionRandom == 2)

@@ -214,7 +214,7 @@ public class GameTests
 		for (int i = 0; i < 300; i++)
 		{
 			enemyTank[] enemies = All<enemyTank>();
-			float[] yaw = enemies.Select(e => e.transform.eulerAngles.y).ToArray();
+			float[] yaw = enemies.Select(e => e.transform.eulerAngles.y).ToArray(), speed = enemies.Select(e => e.rotateSpeed).ToArray(), since = enemies.Select(e => e.startChangeTime).ToArray();
 			Play("1");
 			for (int k = 0; k < enemies.Length; k++)
 			{
@@ -225,6 +225,7 @@ public class GameTests
 				{
 					turns++;
 					Angle(yaw[k] + e.rotateSpeed * Program.Step, e.transform.eulerAngles.y);
+					Assert.True(e.startChangeTime != since[k] || e.rotateSpeed == speed[k]);//one speed and direction the whole turn
 				}
 			}
 		}
