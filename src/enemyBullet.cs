@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 public class enemyBullet : MonoBehaviour//敌人子弹，添加对象为genericGameObject1_Bullet_1_Weapon_25_Shoot，用于发射对玩家有伤害敌人的子弹

@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 public class enemyLeftDisplayScript : MonoBehaviour//enemyLeft，挂在genericGameObject8_Text_13_Logo上，用于显示关卡剩余敌人

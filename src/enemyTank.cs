@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 public class enemyTank : MonoBehaviour//敌人，添加对象为genericGameObject1_Tank_1_Enemies_of_2

@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 public class laserDisplayScript : MonoBehaviour//显示玩家Laser，添加对象为genericGameObject8_LaserDisplay_2_Score

@@ -1,6 +1,4 @@
 using System.Collections;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 public class playerTank : MonoBehaviour//玩家，添加对象genericGameObject1_Tank_2_Down_3

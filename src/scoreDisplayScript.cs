@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 public class scoreDisplayScript : MonoBehaviour//显示分数。添加对象为genericGameObject8_Text_1_Logo
