@@ -3,7 +3,7 @@ using UnityEngine;
 public class playerTankUpScript : MonoBehaviour//玩家炮筒
 {
 	/// <summary>
-	/// None of these fields are read by the shown code.
+	/// None of these fields are read by any script.
 	/// </summary>
 	public GameObject scoreDisplay;//分数
 	public GameObject beDestroy;//击毁效果
